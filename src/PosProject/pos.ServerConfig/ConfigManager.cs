@@ -85,8 +85,8 @@ namespace pos.ServerConfig
 
 		static ConfigManager()
 		{
-            appSettingsEdit("C:\\Inetpub\\wwwroot\\PosWebServices");
 		    LoadappSettings();
+            appSettingsEdit("C:\\Inetpub\\wwwroot\\PosWebServices");
 		}
         #region AppSettings
         public static bool LoadappSettings()
@@ -414,7 +414,7 @@ namespace pos.ServerConfig
         {
             try
             {
-                string filePath = WebConfigDirectory + "\\web.config ";
+                string filePath = WebConfigDirectory + "\\web.config";
                 System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
 
                 doc.Load(filePath);
@@ -426,28 +426,28 @@ namespace pos.ServerConfig
 
                     if (n.Attributes["key"].Value == m_server)
                     {
-                        n.Attributes["value "].Value = EncryptString(pos.ServerConfig.ConfigManager.conServer);
-                        break;
+                        n.Attributes["value"].Value = EncryptString(pos.ServerConfig.ConfigManager.conServer);
+                        continue;
                     }
                     if (n.Attributes["key"].Value == m_database)
                     {
-                        n.Attributes["value "].Value = EncryptString(pos.ServerConfig.ConfigManager.conDatabase);
-                        break;
+                        n.Attributes["value"].Value = EncryptString(pos.ServerConfig.ConfigManager.conDatabase);
+                        continue;
                     }
                     if (n.Attributes["key"].Value == m_userid)
                     {
-                        n.Attributes["value "].Value = EncryptString(pos.ServerConfig.ConfigManager.conUserId);
-                        break;
+                        n.Attributes["value"].Value = EncryptString(pos.ServerConfig.ConfigManager.conUserId);
+                        continue;
                     }
                     if (n.Attributes["key"].Value == m_password)
                     {
-                        n.Attributes["value "].Value = EncryptString(pos.ServerConfig.ConfigManager.conPassword);
-                        break;
+                        n.Attributes["value"].Value = EncryptString(pos.ServerConfig.ConfigManager.conPassword);
+                        continue;
                     }
                     if (n.Attributes["key"].Value == m_timeout)
                     {
-                        n.Attributes["value "].Value = EncryptString(pos.ServerConfig.ConfigManager.conTimeOut);
-                        break;
+                        n.Attributes["value"].Value = EncryptString(pos.ServerConfig.ConfigManager.conTimeOut);
+                        continue;
                     }
 
                 }
