@@ -24,8 +24,8 @@ namespace pos.ServerConfig
         static WriteConfig()
         {
             configDoc = new XmlDocument();
-            configPath = string.Empty;
-            configFileName = string.Empty;
+            configPath = Path.GetDirectoryName(AppDomain.CurrentDomain.SetupInformation.ConfigurationFile);
+            configFileName = Path.ChangeExtension(AppDomain.CurrentDomain.SetupInformation.ConfigurationFile, null);
 
             if (!configPath.EndsWith("\\"))
                 configPath += "\\";
