@@ -130,7 +130,7 @@ namespace pos.ServerConfig
         public static string conPassword
         {
             get
-            { return DecryptString(m_Settings[m_password].ToString()); ; }
+            { return DecryptString(m_Settings[m_password].ToString()); }
         }
         public static string conTimeOut
         {
@@ -380,29 +380,22 @@ namespace pos.ServerConfig
         {
             if (pwd == "") return pwd;
             Encoding ascii = Encoding.Default;
-            byte[] arrByte = new byte[49];
-            arrByte = ascii.GetBytes(pwd);
+            byte[] arrByte = ascii.GetBytes(pwd);
             string dcryptpwd = string.Empty;
-            string temppwd = string.Empty;
             int int1 = 0;
 
             int char1 = 125;
+            if (arrByte[0] < char1) return pwd;
+            int1 = arrByte[0] - char1;
+            dcryptpwd = dcryptpwd + (char)int1;
+            for (int i = 1; i < 49; i++)
             {
-                dcryptpwd = "";
-                char1 = 125;
-                if (arrByte[0] < char1) return pwd;
-                int1 = arrByte[0] - char1;
+                int1 = arrByte[i] - (char1 + i + 1) + (i + 1) * 2;
                 dcryptpwd = dcryptpwd + (char)int1;
-                for (int i = 1; i < 49; i++)
-                {
-                    int1 = arrByte[i] - (char1 + i + 1) + (i + 1) * 2;
-                    dcryptpwd = dcryptpwd + (char)int1;
-                }
-
-                dcryptpwd = dcryptpwd.Trim();
-                return dcryptpwd;
             }
 
+            dcryptpwd = dcryptpwd.Trim();
+            return dcryptpwd;
         }
 
 
