@@ -27,10 +27,10 @@ namespace pos.ServerConfig
             get
             {
 
-                string content = System.Windows.Forms.Application.StartupPath;
+                string rootPath = System.Windows.Forms.Application.StartupPath;
                 string pathAdd = string.Empty;
 
-                if (content.EndsWith("\\"))
+                if (rootPath.EndsWith("\\"))
                 {
                     pathAdd = "XmlDatas\\";
                 }
@@ -40,13 +40,13 @@ namespace pos.ServerConfig
                     pathAdd = "\\XmlDatas\\";
                 }
 
-                if (!System.IO.Directory.Exists(content + pathAdd))
+                if (!System.IO.Directory.Exists(rootPath + pathAdd))
                 {
-                    content = System.IO.Directory.GetParent(content).FullName;
+                    rootPath = System.IO.Directory.GetParent(rootPath).FullName;
                 }
-                if (!content.EndsWith("\\")) content += "\\";
+                if (!rootPath.EndsWith("\\")) rootPath += "\\";
                 
-                return content;
+                return rootPath;
             }
         }
         #region key名     
@@ -379,19 +379,19 @@ namespace pos.ServerConfig
         private static string Decrypt(string pwd)
         {
             if (pwd == "") return pwd;
-            Encoding ascii = Encoding.Default;
-            byte[] arrByte = ascii.GetBytes(pwd);
+            Encoding encoding = Encoding.Default;
+            byte[] arrByte = encoding.GetBytes(pwd);
             string dcryptpwd = string.Empty;
-            int int1 = 0;
+            int charCode = 0;
 
-            int char1 = 125;
-            if (arrByte[0] < char1) return pwd;
-            int1 = arrByte[0] - char1;
-            dcryptpwd = dcryptpwd + (char)int1;
+            int offset = 125;
+            if (arrByte[0] < offset) return pwd;
+            charCode = arrByte[0] - offset;
+            dcryptpwd = dcryptpwd + (char)charCode;
             for (int i = 1; i < 49; i++)
             {
-                int1 = arrByte[i] - (char1 + i + 1) + (i + 1) * 2;
-                dcryptpwd = dcryptpwd + (char)int1;
+                charCode = arrByte[i] - (offset + i + 1) + (i + 1) * 2;
+                dcryptpwd = dcryptpwd + (char)charCode;
             }
 
             dcryptpwd = dcryptpwd.Trim();
