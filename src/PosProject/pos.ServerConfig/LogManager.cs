@@ -67,7 +67,6 @@ namespace pos.ServerConfig
                 str += e.Errors[i].ToString();
 
             WriteMessage(str, EventLogEntryType.Error);
-            str = string.Empty;
         }
         /// <summary>
         /// 写Oracle数据库错误
@@ -79,7 +78,6 @@ namespace pos.ServerConfig
                           "\n出错来源程序：" + e.Source +
                           "\n堆栈跟踪：\n" + e.StackTrace + "\n\n其他信息：";
             WriteMessage(str, EventLogEntryType.Error);
-            str = string.Empty;
         }
         #endregion
         /// <summary>
