@@ -21,7 +21,7 @@ namespace pos.ServerConfig.Tests
 			string encrypted = EncryptTool.DesEncryptString("收银 POS 01", key, key);
 			Assert.Equal("收银 POS 01", EncryptTool.DesDecryptString(encrypted, key, key));
 
-			int before = new EventLog(ConfigManager.logName).Entries.Count;
+			int before = EventLog.Exists(ConfigManager.logName) ? new EventLog(ConfigManager.logName).Entries.Count : 0;
 			Assert.ThrowsAny<CryptographicException>(() => EncryptTool.DesDecryptString(encrypted, Encoding.UTF8.GetBytes("wrongKey"), key));
 			EventLogEntry entry = LogManagerTests.LastEntry();
 			Assert.Equal(before + 1, new EventLog(ConfigManager.logName).Entries.Count);
